@@ -1,0 +1,50 @@
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Util;
+using App2Win_2.Interfaces;
+using Java.Lang;
+using Plugin.CurrentActivity;
+using System;
+
+namespace App2Win_2.Droid
+{
+    internal class DeviceManagerImpl : Java.Lang.Object, IDeviceManager
+    {
+        public int GetOsVersionInt()
+        {
+            // Maps SdkInt to its enum name and back to get the API level as an int. A value with
+            // no named member makes GetName return null and Parse throw.
+            return (int)System.Enum.Parse(typeof(BuildVersionCodes), System.Enum.GetName(typeof(BuildVersionCodes), Build.VERSION.SdkInt));
+        }
+
+        public int GetTotalRamInMb()
+        {
+            // Reads through the tracked current activity, so call this only while one exists.
+            var activityManager = Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity.GetSystemService(Context.ActivityService) as ActivityManager;
+            var memoryInfo = new ActivityManager.MemoryInfo();
+            activityManager.GetMemoryInfo(memoryInfo);
+            // Bytes to MB with integer division: 3,221,225,472 bytes gives 3072.
+            return (int)(memoryInfo.TotalMem / 1024 / 1024);
+        }
+
+        public int GetScreenXDp()
+        {
+            var metrics = Android.App.Application.Context.Resources.DisplayMetrics;
+            return ConvertPixelsToDp(metrics.WidthPixels);
+        }
+
+        public int GetScreenYDp()
+        {
+            var metrics = Android.App.Application.Context.Resources.DisplayMetrics;
+            return ConvertPixelsToDp(metrics.HeightPixels);
+        }
+
+        private int ConvertPixelsToDp(int pixelValue)
+        {
+            var metrics = Android.App.Application.Context.Resources.DisplayMetrics;
+            // dp = px / density, truncated. For example, 1080 px at density 2.75 gives 392.
+            return (int)(pixelValue / metrics.Density);
+        }
+    }
+}
