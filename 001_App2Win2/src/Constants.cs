@@ -4,7 +4,7 @@ namespace App2Win_2
     {
         public static readonly int ANDROID_KITKAT = 19;
 
-        public static readonly string API_BASE = "http://contest-host.example/api/";
+        public static readonly string API_BASE = System.Environment.GetEnvironmentVariable("A2W_API_BASE") ?? "http://contest-host.example/api/";
         public static readonly string API_SHOPPER_LOGIN = API_BASE + "shop/login";
         public static readonly string API_SHOPPER_CHECK_AUTH = API_BASE + "shop/checkauth";
         public static readonly string API_SHOPPER_CONSUME = API_BASE + "shop/coupon/consume/";
@@ -24,6 +24,7 @@ namespace App2Win_2
 
         public static readonly int VIDEO_FALLBAKC_TIME = 5;
         public static readonly string PRIVACY_URL = "https://docs.google.com/viewer?url=http://contest-host.example/storage/privacy/privacy-terms-2017-01.pdf";
+        public static readonly string REGOLAMENTO_URL = "https://docs.google.com/viewer?url=http://contest-host.example/storage/regolamento/regolamento-2017-01.pdf";
         public static readonly string SOCIAL_FACEBOOK_ID = "FACEBOOK_PAGE_ID";
         public static readonly string SOCIAL_YOUTUBE_URL = "https://www.youtube.com/user/examplechannel";
         public static readonly string SOCIAL_WEBSITE_URL = "http://contest-host.example/";

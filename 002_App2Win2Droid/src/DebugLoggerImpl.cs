@@ -3,6 +3,8 @@ using Android.Util;
 using App2Win_2.Interfaces;
 using Java.Lang;
 
+[assembly: Xamarin.Forms.Dependency(typeof(App2Win_2.Droid.DebugLoggerImpl))]
+
 namespace App2Win_2.Droid
 {
     /// <summary>

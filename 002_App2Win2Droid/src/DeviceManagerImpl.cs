@@ -7,6 +7,8 @@ using Java.Lang;
 using Plugin.CurrentActivity;
 using System;
 
+[assembly: Xamarin.Forms.Dependency(typeof(App2Win_2.Droid.DeviceManagerImpl))]
+
 namespace App2Win_2.Droid
 {
     internal class DeviceManagerImpl : Java.Lang.Object, IDeviceManager

@@ -9,6 +9,7 @@ using App2Win_2.Droid.Helpers;
 using App2Win_2.Droid.Services;
 using App2Win_2.Helpers;
 using HockeyApp.Android;
+using Plugin.CurrentActivity;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using ZXing.Net.Mobile.Forms.Android;
@@ -40,6 +41,7 @@ namespace App2Win_2.Droid
             ToolbarResource = Resource.Layout.Toolbar;
 
             base.OnCreate(bundle);
+            CrossCurrentActivity.Current.Init(this, bundle);
             Xamarin.Forms.Forms.Init(this, bundle);
 
             CrashManager.Register(this); //HOCKEYAPP CRASH logs

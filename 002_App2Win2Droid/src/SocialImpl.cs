@@ -2,14 +2,14 @@ using System;
 using Android.App;
 using Android.Content;
 using Android.OS;
-using Android.Support.V4.Content;
-using Android.Support.V4.Provider;
 using Android.Support.V7.App;
 using Android.Views;
 using Android.Widget;
 using App2Win_2.Interfaces;
 using Java.Lang;
 using Plugin.CurrentActivity;
+
+[assembly: Xamarin.Forms.Dependency(typeof(App2Win_2.Droid.SocialImpl))]
 
 namespace App2Win_2.Droid
 {

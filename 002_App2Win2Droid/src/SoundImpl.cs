@@ -3,6 +3,8 @@ using App2Win_2.Interfaces;
 using System;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(App2Win_2.Droid.SoundImpl))]
+
 namespace App2Win_2.Droid
 {
     public class SoundImpl : Java.Lang.Object, ISound

@@ -25,9 +25,9 @@ namespace App2Win_2.Droid
         /// </summary>
         public static ResourceCache Cache { get; private set; }
 
-        public override void OnCreate(Bundle savedInstanceState, PersistableBundle persistentState)
+        protected override void OnCreate(Bundle savedInstanceState)
         {
-            base.OnCreate(savedInstanceState, persistentState);
+            base.OnCreate(savedInstanceState);
             Forms.Init(this, savedInstanceState);
             Log.Debug(TAG, "SplashActivity.OnCreate");
         }

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 
 using App2Win_2.Interfaces;
-using App2Win_2.Model;
 using App2Win_2.CustomControls;
 
 namespace App2Win_2.Pages

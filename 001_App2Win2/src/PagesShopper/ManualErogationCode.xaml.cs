@@ -4,14 +4,9 @@ using Xamarin.Forms;
 using App2Win_2.Helpers;
 using App2Win_2.Interfaces;
 using App2Win_2.CustomControls;
-using InputKit.Shared.Validations;
-using InputKit.Shared.Controls;
-using App2Win_2.CustomControls.Enums;
 using static App2Win_2.CustomControls.AtwRoundedEntry;
 using Xamarin.Forms.Xaml;
-using I18NPortable;
 using Plugin.Connectivity;
-using Acr.UserDialogs;
 
 namespace App2Win_2.PagesShopper
 {

@@ -4,15 +4,10 @@ using Xamarin.Forms.Xaml;
 using ZXing.Net.Mobile.Forms;
 using ZXing;
 using App2Win_2.Helpers;
-using I18NPortable;
-using Acr.UserDialogs;
 using Plugin.Connectivity;
 using App2Win_2.Interfaces;
 using App2Win_2.CustomControls;
-using App2Win_2.CustomControls.Enums;
 using static App2Win_2.CustomControls.AtwRoundedEntry;
-using InputKit.Shared.Controls;
-using InputKit.Shared.Validations;
 
 namespace App2Win_2.PagesShopper
 {

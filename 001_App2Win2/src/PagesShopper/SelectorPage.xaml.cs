@@ -7,11 +7,7 @@ using Xamarin.Forms.Xaml;
 using App2Win_2.Helpers;
 using App2Win_2.Interfaces;
 using App2Win_2.CustomControls;
-using InputKit.Shared.Validations;
-using InputKit.Shared.Controls;
 using Xamarin.Forms.Internals;
-using App2Win_2.CustomControls.Enums;
-using Rg.Plugins.Popup.Services;
 using Plugin.Connectivity;
 
 namespace App2Win_2.PagesShopper

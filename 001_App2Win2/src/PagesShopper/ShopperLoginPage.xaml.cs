@@ -78,7 +78,7 @@ namespace App2Win_2.PagesShopper
                 await Navigation.PushAsync(new SelectorPage());
                 // Success never calls EnableInteraction, so this page stays locked once the
                 // selector is pushed.
-                Extensions.ShiftToLeaf(App.MasterNavigation);
+                Helpers.Extensions.ShiftToLeaf(App.MasterNavigation);
 
             }
             else

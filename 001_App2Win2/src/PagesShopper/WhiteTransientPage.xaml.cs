@@ -29,7 +29,7 @@ namespace App2Win_2.PagesShopper
         {
             // The check runs every time this page is built and picks the first real page from the
             // stored session.
-            ShopperIsLoggedInApiResult ApiResult = await App.RestHelper.ShopperIsLoggedIn();
+            ShopperLoggedInApiResult ApiResult = await App.RestHelper.ShopperIsLoggedIn();
 
             if (ApiResult.Success)
             {

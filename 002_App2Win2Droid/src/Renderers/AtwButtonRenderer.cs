@@ -6,6 +6,7 @@ using Plugin.CurrentActivity;
 using Xamarin.Forms.Platform.Android;
 using App2WinRenderers = App2Win_2.Droid.Renderers;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(App2Win_2.CustomControls.AtwButton), typeof(App2WinRenderers.AtwButtonRenderer))]
 namespace App2Win_2.Droid.Renderers
 {
     class AtwButtonRenderer : ButtonRenderer

@@ -1,4 +1,3 @@
-using Android.Graphics.Drawables;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
@@ -10,6 +9,7 @@ using App2WinRenderers = App2Win_2.Droid.Renderers;
 using Platform = Xamarin.Forms.Platform.Android.Platform;
 
 [assembly: Xamarin.Forms.Dependency(typeof(MainActivity))]
+[assembly: Xamarin.Forms.ExportRenderer(typeof(App2Win_2.CustomControls.AtwDatePicker), typeof(App2WinRenderers.AtwDatePickerRenderer))]
 
 namespace App2Win_2.Droid.Renderers
 {

@@ -6,6 +6,7 @@ using Plugin.CurrentActivity;
 using Xamarin.Forms.Platform.Android;
 using App2WinRenderers = App2Win_2.Droid.Renderers;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(App2Win_2.CustomControls.AtwEntry), typeof(App2WinRenderers.AtwEntryRenderer))]
 namespace App2Win_2.Droid.Renderers
 {
     class AtwEntryRenderer : EntryRenderer

@@ -10,6 +10,7 @@ using Xamarin.Forms.Platform.Android;
 
 using App2WinRenderers = App2Win_2.Droid.Renderers;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(AtwLabel), typeof(App2WinRenderers.AtwLabelRenderer))]
 namespace App2Win_2.Droid.Renderers
 {
     class AtwLabelRenderer : LabelRenderer

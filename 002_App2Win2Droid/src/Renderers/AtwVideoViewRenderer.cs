@@ -10,7 +10,6 @@ using App2Win_2.Droid;
 using App2WinRenderers = App2Win_2.Droid.Renderers;
 using Android.Media;
 using Android.Util;
-using Xamarin.Forms.Platform;
 using App2Win_2.Droid.Helpers;
 
 [assembly: ExportRenderer(typeof(AtwVideoView), typeof(App2WinRenderers.AtwVideoViewRenderer))]

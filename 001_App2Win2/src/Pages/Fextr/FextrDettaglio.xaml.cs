@@ -1,7 +1,6 @@
 using App2Win_2.CustomControls;
 using App2Win_2.Helpers;
 using App2Win_2.Models;
-using App2Win_2.Services;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
