@@ -104,7 +104,7 @@ namespace Xamarin.Forms.Platform.Android
             return await response.Content.ReadAsStreamAsync();
         }
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+        public IIsolatedStorageFile GetUserStoreForApplication() => new AppStorage();
 
         public void OpenUriAction(Uri uri) => global::Android.App.Application.Context.StartActivity(new global::Android.Content.Intent(global::Android.Content.Intent.ActionView, global::Android.Net.Uri.Parse(uri.ToString())));
 
@@ -118,6 +118,30 @@ namespace Xamarin.Forms.Platform.Android
             double width = view is Image ? 40 : Math.Min(widthConstraint, 320);
             double height = view is Image ? 40 : view is ListView || view is WebView ? Math.Min(heightConstraint, 400) : 40;
             return new SizeRequest(new Size(width, height));
+        }
+    }
+
+    /// <summary>The app's own storage (UriImageSource keeps its cache there): a folder of the machine's temporary files.</summary>
+    class AppStorage : IIsolatedStorageFile
+    {
+        static readonly string root = Path.Combine(Path.GetTempPath(), "App2Win2-storage");
+
+        static string Full(string path) => Path.Combine(root, path);
+
+        public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+
+        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+
+        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+
+        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(Full(path)));
+            return Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
         }
     }
 
@@ -184,6 +208,12 @@ namespace Xamarin.Forms.Platform.Android
             base.OnStop();
         }
 
+        protected override void OnDestroy()
+        {
+            Platform.Close(application);
+            base.OnDestroy();
+        }
+
         /// <summary>Closes the side menu when it is open; else the page handles it, or the activity ends.</summary>
         public override void OnBackPressed()
         {
@@ -210,6 +240,12 @@ namespace Xamarin.Forms.Platform.Android
             shownPage = null;
             application.MainPage.Layout(new Rectangle(0, 0, Width, Height));
             Frame();
+        }
+
+        internal static void Close(Application application)
+        {
+            if (shownApplication == application)
+                shownApplication = null;
         }
 
         /// <summary>The page the screen shows: the current page of the detail's navigation.</summary>

@@ -85,6 +85,22 @@ namespace AndroidStandIn
             });
         }
 
+        /// <summary>Closes the app, as the phone does when the user swipes it away: every activity ends.</summary>
+        public static void Quit()
+        {
+            MainLoop.Start();
+            MainLoop.Invoke(() =>
+            {
+                CurrentActivity?.Pause();
+                foreach (var activity in Enumerable.Reverse(stack.ToList()))
+                {
+                    stack.Remove(activity);
+                    activity.Stop();
+                    activity.Destroy();
+                }
+            });
+        }
+
         /// <summary>The phone's back button.</summary>
         public static void PressBack() => CurrentActivity?.OnBackPressed();
 

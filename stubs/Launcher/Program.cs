@@ -22,6 +22,7 @@ namespace Launcher
                     Console.WriteLine(answer);
                 Console.WriteLine(screen.Render());
             }
+            Phone.Quit();
         }
     }
 }

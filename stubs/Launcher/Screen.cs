@@ -149,7 +149,8 @@ namespace Launcher
             string answer = null;
             var found = WaitFor(() =>
             {
-                var element = Shown().FirstOrDefault(match);
+                // An open menu covers the page: only its entries take a touch.
+                var element = Shown().Where(shown => Platform.OpenMenu == null || Visible(Platform.OpenMenu).Contains(shown)).FirstOrDefault(match);
                 if (element == null)
                     return false;
                 answer = act(element);
