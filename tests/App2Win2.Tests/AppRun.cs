@@ -49,6 +49,10 @@ namespace App2Win2.Tests
             return new RawServer(answer, () => server = ContestServer.Server.Start(Port, TextWriter.Synchronized(new StringWriter(Output))));
         }
 
+        /// <summary>A raw HTTP answer for Replace.</summary>
+        public static string Answer(string status, string body, string headers = "") =>
+            "HTTP/1.1 " + status + "\n" + headers + "Content-Length: " + Encoding.UTF8.GetByteCount(body) + "\nConnection: close\n\n" + body;
+
         public static string LastSms(string phone)
         {
             lock (Output)
@@ -159,6 +163,22 @@ namespace App2Win2.Tests
 
         public JObject Settings => JObject.Parse(File.ReadAllText(SettingsFile));
 
+        /// <summary>The code of the last extraction the app stored.</summary>
+        public string Coupon => (string)Settings["lastextraction2"]["CouponCode"];
+
+        /// <summary>The pages of the navigation stack, root first.</summary>
+        public string[] Stack => AndroidStandIn.MainLoop.Invoke(() => App2Win_2.App.MasterNavigation.NavigationStack.Select(p => p.GetType().Name).ToArray());
+
+        /// <summary>The assets the media players started after the first <paramref name="count"/>.</summary>
+        public static string[] Played(int count) => AndroidStandIn.MainLoop.Invoke(() => Android.Media.MediaPlayer.Played.Skip(count).ToArray());
+
+        /// <summary>Pushes a page that nothing in the app opens (ShopperLoginPage, MainDevPage).</summary>
+        public AppRun Push(Func<Xamarin.Forms.Page> page)
+        {
+            AndroidStandIn.MainLoop.Invoke(() => App2Win_2.App.MasterNavigation.PushAsync(page()));
+            return this;
+        }
+
         /// <summary>Registers the phone from the first page through login and the SMS code; ends on HomePage.</summary>
         public AppRun Register(string phone)
         {
@@ -167,6 +187,16 @@ namespace App2Win2.Tests
             Do("type entryRegistrationCode " + Contest.LastSms(phone), "tap buttonSendRegcode");
             return ShowsPage("HomePage");
         }
+
+        /// <summary>Logs a shop in by its phone from the first page; ends on SelectorPage.</summary>
+        public AppRun ShopperLogin(string phone)
+        {
+            Do("tap buttonPlayNow", "type entryPhoneNumber " + phone, "tap buttonSendPhone");
+            return ShowsPage("SelectorPage");
+        }
+
+        /// <summary>On FillProfile: types a valid profile and saves it.</summary>
+        public AppRun FillProfile() => Do("type entryFirstName Mario", "type entryLastName Rossi", "type entryEmail mario@example.it", "tap button");
 
         /// <summary>From HomePage: opens the scanner and shows it the shop's QR code.</summary>
         public AppRun Play(int shop)

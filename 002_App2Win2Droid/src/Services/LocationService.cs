@@ -7,8 +7,7 @@ using Android.OS;
 namespace App2Win_2.Droid.Services
 {
     /// <summary>
-    /// Listens to the GPS provider once StartLocationUpdates is called and raises each callback
-    /// as an event.
+    /// Listens to the GPS provider while it runs and raises each callback as an event.
     /// </summary>
     [Service]
     public class LocationService : Service, ILocationListener
@@ -25,8 +24,9 @@ namespace App2Win_2.Droid.Services
             return new LocationServiceBinder(this);
         }
 
-        public void StartLocationUpdates()
+        public override void OnCreate()
         {
+            base.OnCreate();
             locationManager = GetSystemService(Context.LocationService) as LocationManager;
             locationManager.RequestLocationUpdates(LocationManager.GpsProvider, 2000, 0, this);
         }

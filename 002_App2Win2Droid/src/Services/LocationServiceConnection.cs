@@ -6,7 +6,6 @@ namespace App2Win_2.Droid.Services
 {
     /// <summary>
     /// Keeps the binder of the connected LocationService and raises ServiceConnected with it.
-    /// Location updates start only after the handlers of ServiceConnected have run.
     /// </summary>
     public class LocationServiceConnection : Java.Lang.Object, IServiceConnection
     {
@@ -22,7 +21,6 @@ namespace App2Win_2.Droid.Services
             Binder = serviceBinder;
             Binder.IsBound = true;
             ServiceConnected?.Invoke(this, new ServiceConnectedEventArgs() { Binder = service });
-            Binder.Service.StartLocationUpdates();
         }
 
         public void OnServiceDisconnected(ComponentName name)
