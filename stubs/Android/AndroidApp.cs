@@ -196,7 +196,6 @@ namespace Android.App
     public class Activity : Android.Content.ContextWrapper
     {
         public Android.Content.Intent Intent { get; internal set; }
-        public bool IsFinishing { get; private set; }
 
         protected virtual void OnCreate(Bundle savedInstanceState) { }
         public virtual void OnCreate(Bundle savedInstanceState, PersistableBundle persistentState) { }
@@ -208,11 +207,7 @@ namespace Android.App
 
         public virtual void OnBackPressed() => Finish();
 
-        public void Finish()
-        {
-            IsFinishing = true;
-            Phone.Finish(this);
-        }
+        public void Finish() => Phone.Finish(this);
 
         internal void Create() => OnCreate(null);
         internal void Start() => OnStart();

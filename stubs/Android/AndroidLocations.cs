@@ -38,7 +38,6 @@ namespace Android.Locations
     public class LocationManager : Java.Lang.Object
     {
         public const string GpsProvider = "gps";
-        public const string NetworkProvider = "network";
 
         internal static readonly LocationManager Instance = new LocationManager();
 
@@ -54,8 +53,6 @@ namespace Android.Locations
         {
             listeners.Remove(listener);
         }
-
-        public bool IsProviderEnabled(string provider) => true;
 
         internal void Report(double latitude, double longitude)
         {

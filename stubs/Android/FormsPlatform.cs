@@ -359,44 +359,31 @@ namespace Xamarin.Forms.Platform.Android
     {
     }
 
-    public class ButtonRenderer : ViewRenderer<Button, global::Android.Widget.Button>
+    /// <summary>The renderers of Forms' own controls: each makes its native control when it gets its element.</summary>
+    public class ControlRenderer<TView, TNativeView> : ViewRenderer<TView, TNativeView> where TView : View where TNativeView : global::Android.Views.View
     {
-        protected override void OnElementChanged(ElementChangedEventArgs<Button> e)
+        protected override void OnElementChanged(ElementChangedEventArgs<TView> e)
         {
             base.OnElementChanged(e);
             if (Control == null)
-                SetNativeControl(new global::Android.Widget.Button(Context));
+                SetNativeControl((TNativeView)Activator.CreateInstance(typeof(TNativeView), Context));
         }
     }
 
-    public class EntryRenderer : ViewRenderer<Entry, global::Android.Widget.EditText>
+    public class ButtonRenderer : ControlRenderer<Button, global::Android.Widget.Button>
     {
-        protected override void OnElementChanged(ElementChangedEventArgs<Entry> e)
-        {
-            base.OnElementChanged(e);
-            if (Control == null)
-                SetNativeControl(new global::Android.Widget.EditText(Context));
-        }
     }
 
-    public class LabelRenderer : ViewRenderer<Label, global::Android.Widget.TextView>
+    public class EntryRenderer : ControlRenderer<Entry, global::Android.Widget.EditText>
     {
-        protected override void OnElementChanged(ElementChangedEventArgs<Label> e)
-        {
-            base.OnElementChanged(e);
-            if (Control == null)
-                SetNativeControl(new global::Android.Widget.TextView(Context));
-        }
     }
 
-    public class DatePickerRenderer : ViewRenderer<DatePicker, global::Android.Widget.EditText>
+    public class LabelRenderer : ControlRenderer<Label, global::Android.Widget.TextView>
     {
-        protected override void OnElementChanged(ElementChangedEventArgs<DatePicker> e)
-        {
-            base.OnElementChanged(e);
-            if (Control == null)
-                SetNativeControl(new global::Android.Widget.EditText(Context));
-        }
+    }
+
+    public class DatePickerRenderer : ControlRenderer<DatePicker, global::Android.Widget.EditText>
+    {
     }
 }
 
