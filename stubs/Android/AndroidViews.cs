@@ -39,7 +39,7 @@ namespace Android.Media
     public class MediaPlayer : Java.Lang.Object
     {
         /// <summary>How long a clip plays here: the placeholders hold no real media.</summary>
-        public static TimeSpan PlayTime = TimeSpan.FromSeconds(1);
+        static readonly TimeSpan PlayTime = TimeSpan.FromSeconds(1);
 
         /// <summary>The assets every player started, in order.</summary>
         public static readonly List<string> Played = new List<string>();
@@ -118,12 +118,10 @@ namespace Android.Views
         }
 
         public Context Context { get; }
-        public int BackgroundResource { get; private set; }
         public TextAlignment TextAlignment { get; set; }
 
         public void SetBackgroundResource(int resid)
         {
-            BackgroundResource = resid;
         }
 
         public void Layout(int l, int t, int r, int b)

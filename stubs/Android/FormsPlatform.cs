@@ -22,12 +22,12 @@ namespace Xamarin.Forms
     {
         public static global::Android.Content.Context Context { get; private set; }
 
-        public static bool IsInitialized { get; private set; }
+        static bool initialized;
 
         public static void Init(global::Android.Content.Context activity, global::Android.OS.Bundle bundle)
         {
             Context = activity;
-            if (IsInitialized)
+            if (initialized)
                 return;
             MainLoop.Start();
             Device.PlatformServices = new Platform.Android.AndroidPlatformServices();
@@ -35,7 +35,7 @@ namespace Xamarin.Forms
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, Platform.Android.SystemResources>();
             Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
-            IsInitialized = true;
+            initialized = true;
         }
     }
 

@@ -18,9 +18,6 @@ namespace AndroidStandIn
         /// <summary>Runs after each batch of work, on the main thread: the platform draws its frame.</summary>
         public static event Action Frame;
 
-        /// <summary>Exceptions that escaped the work posted to the main thread (a crash on a phone).</summary>
-        public static readonly List<Exception> Crashes = new List<Exception>();
-
         public static bool IsMainThread => Thread.CurrentThread == thread;
 
         public static void Start()
@@ -138,8 +135,6 @@ namespace AndroidStandIn
             }
             catch (Exception e)
             {
-                lock (Crashes)
-                    Crashes.Add(e);
                 Console.Error.WriteLine("E/AndroidRuntime: FATAL EXCEPTION: main " + e);
             }
         }

@@ -18,7 +18,7 @@ namespace Launcher
     public class Screen
     {
         /// <summary>How long a command waits for what it names to be shown.</summary>
-        public static TimeSpan WaitForName = TimeSpan.FromSeconds(5);
+        static readonly TimeSpan WaitForName = TimeSpan.FromSeconds(5);
 
         public static Screen Start(Assembly app)
         {
