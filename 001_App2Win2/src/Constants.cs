@@ -4,7 +4,7 @@ namespace App2Win_2
     {
         public static readonly int ANDROID_KITKAT = 19;
 
-        public static readonly string API_BASE = System.Environment.GetEnvironmentVariable("A2W_API_BASE") ?? "http://contest-host.example/api/";
+        public static readonly string API_BASE = System.Environment.GetEnvironmentVariable("A2W_API_BASE") ?? "https://contest-host.example/api/";
         public static readonly string API_SHOPPER_LOGIN = API_BASE + "shop/login";
         public static readonly string API_SHOPPER_CHECK_AUTH = API_BASE + "shop/checkauth";
         public static readonly string API_SHOPPER_CONSUME = API_BASE + "shop/coupon/consume/";

@@ -15,9 +15,8 @@ namespace App2Win_2.Droid
     {
         public int GetOsVersionInt()
         {
-            // Maps SdkInt to its enum name and back to get the API level as an int. A value with
-            // no named member makes GetName return null and Parse throw.
-            return (int)System.Enum.Parse(typeof(BuildVersionCodes), System.Enum.GetName(typeof(BuildVersionCodes), Build.VERSION.SdkInt));
+            // SdkInt holds the API level, also one newer than the enum names.
+            return (int)Build.VERSION.SdkInt;
         }
 
         public int GetTotalRamInMb()

@@ -27,14 +27,16 @@ namespace App2Win_2.Droid
             }
         }
         /// <summary>
-        /// Frees the player once playback ends. Player stays null until the next beep.
+        /// Frees the player whose playback ended. Player stays null until the next beep, unless a
+        /// newer beep is playing.
         /// </summary>
         void OnComplete(object sender, EventArgs e)
         {
             try
             {
-                Player.Release();
-                Player = null;
+                ((MediaPlayer)sender).Release();
+                if (Player == sender)
+                    Player = null;
             }
             catch (System.Exception)
             {
@@ -47,6 +49,7 @@ namespace App2Win_2.Droid
             if (file != null)
             {
                 Player.SetDataSource(file.FileDescriptor, file.StartOffset, file.Length);
+                file.Close();
                 // Prepare blocks the calling thread until the source is ready.
                 Player.Prepare();
                 Player.Start();

@@ -41,7 +41,8 @@ namespace App2Win2.Tests
 
         /// <summary>
         /// Puts in the stand-in's place a server that gives every request the same raw answer and
-        /// keeps the request lines; the stand-in, with its state, is back when the result is disposed.
+        /// keeps each request line with its body; the stand-in, with its state, is back when the
+        /// result is disposed.
         /// </summary>
         public RawServer Replace(string answer)
         {
@@ -79,8 +80,15 @@ namespace App2Win2.Tests
                         using (var stream = client.GetStream())
                         {
                             var reader = new StreamReader(stream);
-                            Requests.Enqueue(reader.ReadLine());
-                            while (!string.IsNullOrEmpty(reader.ReadLine())) { }
+                            var request = reader.ReadLine();
+                            string header;
+                            int length = 0;
+                            while (!string.IsNullOrEmpty(header = reader.ReadLine()))
+                                if (header.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase))
+                                    length = int.Parse(header.Substring(15));
+                            var body = new char[length];
+                            reader.ReadBlock(body, 0, length);
+                            Requests.Enqueue(request + " " + new string(body));
                             var bytes = Encoding.UTF8.GetBytes(answer.Replace("\n", "\r\n"));
                             stream.Write(bytes, 0, bytes.Length);
                         }

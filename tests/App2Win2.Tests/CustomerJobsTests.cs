@@ -1,6 +1,9 @@
+using System.Globalization;
 using System.Linq;
 using AndroidStandIn;
 using App2Win_2;
+using App2Win_2.Droid.Renderers;
+using App2Win_2.Pages;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
@@ -83,6 +86,17 @@ namespace App2Win2.Tests
             var played = Android.Media.MediaPlayer.Played.Count;
             app.Play(102).ShowsPage("HaiPersoCta").Shows("Tenta la fortuna altre 2 volte per poter partecipare all'estrazione finale!", "[GIOCA]");
             Assert.Contains("hai_perso.mp4", AppRun.Played(played));
+            // A lose with no play missing: its button goes home; the video's surface comes back and its view goes away after the end.
+            HaiPersoVideo page = null;
+            app = new AppRun("phone", "3331", "regcode", "1", "userfilled", true, "lastextraction2", new { IsFextrGained = false, FextrMissingPlay = 0 });
+            app.Push(() => page = new HaiPersoVideo()).ShowsPage("HaiPersoCta").Shows("Hai guadagnato punti per accedere all'estrazione finale", "[OK]");
+            MainLoop.Invoke(() =>
+            {
+                var renderer = (AtwVideoViewRenderer)Platform.GetRenderer((View)page.Content);
+                renderer.SurfaceCreated(renderer.Control.Holder);
+                renderer.SetElement(null);
+            });
+            app.Do("tap OK").ShowsPage("HomePage");
         }
 
         [Fact]
@@ -129,7 +143,17 @@ namespace App2Win2.Tests
         [Fact]
         public void GpsPositionFadesInTheNearestMallsLogo()
         {
-            new AppRun().Do("location 45.4642 9.19").Shows("Logo: Image (immagine scaricata)");
+            // On a phone set to Italian, which writes numbers with a decimal comma.
+            var culture = CultureInfo.DefaultThreadCurrentCulture;
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("it-IT");
+            try
+            {
+                new AppRun().Do("location 45.4642 9.19").Shows("Logo: Image (immagine scaricata)");
+            }
+            finally
+            {
+                CultureInfo.DefaultThreadCurrentCulture = culture;
+            }
             Assert.EndsWith("/img/mall-aurora.png", Constants.LocationCustomMallLogo);
         }
     }

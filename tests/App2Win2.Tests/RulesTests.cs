@@ -30,14 +30,14 @@ namespace App2Win2.Tests
         }
 
         [Fact]
-        public void RestApiStoresARefreshedTokenAndKeepsQueryValuesWhole()
+        public void RestApiStoresARefreshedTokenAndPostsTheLoginFormWhole()
         {
             using (var raw = contest.Replace(Contest.Answer("200 OK", "{\"Success\":true}", "Authorization: Bearer fresh\n")))
             {
                 var app = new AppRun("is_shopper", true, "access_token", "old").ShowsPage("SelectorPage");
                 Assert.Equal("fresh", (string)app.Settings["access_token"]);
                 app.Push(() => new ShopperLoginPage()).Do("type EntryUsername a&b=c", "type EntryPassword p=q&r", "tap ButtonLogin").ShowsPage("SelectorPage");
-                Assert.Contains(raw.Requests, line => line.Contains("?username=a%26b%3Dc&password=p%3Dq%26r "));
+                Assert.Contains("POST /api/shop/login HTTP/1.1 username=a%26b%3Dc&password=p%3Dq%26r", raw.Requests);
             }
         }
 
@@ -116,8 +116,8 @@ namespace App2Win2.Tests
             var app = new AppRun().Register(AppRun.NewPhone()).Play(101).ShowsPage("FillProfile");
             app.Do("type entryFirstName Al", "type entryLastName Rossi", "type entryEmail mario@example.it", "tap button").Shows("Dati non validi");
             app.Do("tap Ok", "type entryFirstName Mario", "type entryEmail mario@example", "tap button").Shows("Dati non validi");
-            app.Do("tap Ok", "type entryEmail mario.rossi-1@example.it", "tap button").ShowsPage("ShowDiscount");
-            Assert.Equal("mario.rossi-1@example.it", (string)app.Settings["email"]);
+            app.Do("tap Ok", "type entryEmail mario.rossi-1@mail.example.info", "tap button").ShowsPage("ShowDiscount");
+            Assert.Equal("mario.rossi-1@mail.example.info", (string)app.Settings["email"]);
         }
 
         [Fact]

@@ -9,7 +9,7 @@ namespace App2Win_2.Helpers
         public static bool EmailIsValid(string emailaddress)
         {
             string validemailaddress = emailaddress.Trim();
-            Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+            Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
             Match match = regex.Match(validemailaddress);
             return match.Success;
         }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Xamarin.Forms;
@@ -34,14 +35,18 @@ namespace App2Win_2.Helpers
 
         public static async Task<ImageSource> LoadImage(string url)
         {
-            HttpClient client = new HttpClient();
-            client.MaxResponseContentBufferSize = 256000;
+            using (HttpClient client = new HttpClient())
+            {
+                client.MaxResponseContentBufferSize = 256000;
 
-            var stream = await client.GetStreamAsync(new Uri(url));
+                var image = new MemoryStream();
+                using (var stream = await client.GetStreamAsync(new Uri(url)))
+                    await stream.CopyToAsync(image);
 
-            // The factory returns the one downloaded stream and does not fetch it again on each
-            // call.
-            return ImageSource.FromStream(() => stream);
+                // The factory reads the one downloaded image and does not fetch it again on each
+                // call.
+                return ImageSource.FromStream(() => new MemoryStream(image.ToArray()));
+            }
 
         }
 

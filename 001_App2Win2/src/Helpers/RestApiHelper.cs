@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using System.Text.RegularExpressions;
@@ -11,8 +12,8 @@ using App2Win_2.Interfaces;
 namespace App2Win_2.Helpers
 {
     /// <summary>
-    /// Every backend call is an HTTP GET. Each method builds its URL and MakeRequest turns request
-    /// failures into a result with Success false.
+    /// Every backend call is an HTTP GET but the shopper login, a POST of a form. Each method builds
+    /// its URL and MakeRequest turns request failures into a result with Success false.
     /// </summary>
     public class RestApiHelper
     {
@@ -30,10 +31,9 @@ namespace App2Win_2.Helpers
 
         internal async Task<ShopperLoginApiResult> ShopperLogin(string username, string password)
         {
-            // Values are percent-escaped so characters such as & or = cannot split the query
-            // string.
-            var url = Constants.API_SHOPPER_LOGIN + "?username=" + EscapeQueryValue(username) + "&password=" + EscapeQueryValue(password);
-            return await this.MakeRequest<ShopperLoginApiResult>(url);
+            // The credentials travel in the form body, percent-escaped, and never in the URL.
+            var form = new FormUrlEncodedContent(new Dictionary<string, string> { { "username", username }, { "password", password } });
+            return await this.MakeRequest<ShopperLoginApiResult>(Constants.API_SHOPPER_LOGIN, form);
         }
 
         internal async Task<ShopperLoggedInApiResult> ShopperIsLoggedIn()
@@ -52,7 +52,7 @@ namespace App2Win_2.Helpers
 
         internal async Task<RequestLogoByPositionResult> RequestLogoByPosition(double Latitude, double Longitude)
         {
-            var url = Constants.API_GET_LOGO_BY_POSITION + "?latitude=" + Latitude + "&longitude=" + Longitude;
+            var url = Constants.API_GET_LOGO_BY_POSITION + "?latitude=" + Latitude.ToString(CultureInfo.InvariantCulture) + "&longitude=" + Longitude.ToString(CultureInfo.InvariantCulture);
             return await this.MakeRequest<RequestLogoByPositionResult>(url);
         }
 
@@ -131,7 +131,7 @@ namespace App2Win_2.Helpers
         /// Network, HTTP and JSON failures inside the try become Errored results carrying the
         /// message and URL.
         /// </summary>
-        private async Task<T> MakeRequest<T>(string url) where T : RestApiResults
+        private async Task<T> MakeRequest<T>(string url, HttpContent form = null) where T : RestApiResults
         {
             this.logger.Info("MakeRequest " + typeof(T).Name);
             // This is built outside the try, so a malformed URL throws to the caller instead of
@@ -140,7 +140,7 @@ namespace App2Win_2.Helpers
 
             try
             {
-                var response = await client.GetAsync(uri);
+                var response = form == null ? await client.GetAsync(uri) : await client.PostAsync(uri, form);
                 // The token is checked before the status test, so a refreshed token is stored even
                 // from an error response.
                 this.CheckRefreshToken(response);

@@ -79,9 +79,8 @@ namespace App2Win_2.Pages
         //== NAVIGATION =======================================================
         async void OnPlayNow(object sender, System.EventArgs args)
         {
-            // Only the gained flag picks the branch here, not the missing-play count the
-            // constructor also checks.
-            if (Coupon.IsFextrGained)
+            // The same test as the constructor's, so the button does what its text says.
+            if (Coupon.IsFextrGained || Coupon.FextrMissingPlay <= 0)
             {
                 if (!A2WSettings.IsProfileCompleted())
                 {

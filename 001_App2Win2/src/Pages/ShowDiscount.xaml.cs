@@ -23,10 +23,9 @@ namespace App2Win_2.Pages
 
             if (Coupon == null)
             {
-                // Assigns the parameter, not the Coupon property, so the property stays unset
-                // either way.
                 Coupon = CouponModel.FromExtraction(A2WSettings.GetLastExtraction());
             }
+            this.Coupon = Coupon;
 
             if (Coupon != null)
             {

@@ -147,9 +147,9 @@ namespace App2Win_2.PagesShopper
         {
             // Stop analysis until we navigate away so we don't keep processing more barcodes.
             zxing.IsAnalyzing = false;
-            // Scanning is only switched back on by OnAppearing. After either error popup it stays
-            // off until the page appears again.
+            // Dismissing either error popup switches scanning back on, as OnAppearing does.
             zxing.IsScanning = false;
+            Command resume = new Command(() => { zxing.IsScanning = true; zxing.IsAnalyzing = true; });
             DependencyService.Get<ISound>().PlayBeep();
 
             if (!CrossConnectivity.Current.IsConnected)
@@ -159,7 +159,7 @@ namespace App2Win_2.PagesShopper
                     "Connessione assente",
                     "Controlla la tua connessione internet e riprova.",
                     "Ok",
-                    null
+                    resume
                 );
 
                 return;
@@ -189,7 +189,7 @@ namespace App2Win_2.PagesShopper
                     "Errore sconosciuto",
                     "Riprova inserendo il codice manualmente.",
                     "Ok",
-                    null
+                    resume
                 );
             }
 

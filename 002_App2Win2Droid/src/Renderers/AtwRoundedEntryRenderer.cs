@@ -7,18 +7,18 @@ using Xamarin.Forms.Platform.Android;
 
 namespace App2Win_2.Droid.Renderers
 {
-    public class AtwRoundedEntryRenderer : ViewRenderer
+    public class AtwRoundedEntryRenderer : EntryRenderer
     {
         public AtwRoundedEntryRenderer()
         : base()
         {}
 
-        protected override void OnElementChanged(ElementChangedEventArgs<Xamarin.Forms.View> e)
+        protected override void OnElementChanged(ElementChangedEventArgs<Xamarin.Forms.Entry> e)
         {
             base.OnElementChanged(e);            
 
-            // Runs on every element change, not only on first attach. Control is null when no
-            // native view has been set.
+            // Runs on every element change, not only on first attach. Control is null while no
+            // element has been set.
             if (this.Control != null)
                 this.Control.SetBackgroundResource(Resource.Drawable.rounded_edittext);            
         }

@@ -44,6 +44,10 @@ namespace App2Win_2.Droid.Renderers
             try
             {
                 base.OnElementChanged(e);
+                // The earlier player is freed when the element changes or goes away.
+                Player?.Release();
+                if (PclVideo == null)
+                    return;
 
                 videoview = new VideoView(Context);
                 SetNativeControl(videoview);
@@ -56,7 +60,7 @@ namespace App2Win_2.Droid.Renderers
             }
             catch (Exception ex)
             {
-                PclVideo.OnError(null, new System.EventArgs());
+                PclVideo?.OnError(null, new System.EventArgs());
             }
         }
 
@@ -87,9 +91,10 @@ namespace App2Win_2.Droid.Renderers
             if (file != null)
             {
                 Player.SetDataSource(file.FileDescriptor, file.StartOffset, file.Length);
+                file.Close();
                 Player.Prepare();
                 Player.Start();
-                Control.Layout(0, 200, Player.VideoHeight, Player.VideoWidth);
+                Control.Layout(0, 200, Player.VideoWidth, 200 + Player.VideoHeight);
             }
         }
 
@@ -97,8 +102,8 @@ namespace App2Win_2.Droid.Renderers
         public void SurfaceCreated(ISurfaceHolder holder)
         {
             // Video output reaches the screen only from here. Before the surface exists, the
-            // player has no display.
-            Player.SetDisplay(holder);
+            // player has no display. After completion there is no player left to show.
+            Player?.SetDisplay(holder);
         }
     }
 }
