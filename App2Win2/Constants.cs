@@ -22,7 +22,7 @@ namespace App2Win_2
         public static readonly string POPUP_IMAGE_ERROR = "popup_error_icon2.jpeg";
         public static readonly string POPUP_IMAGE_CHECK = "popup_check_icon.png";
 
-        public static readonly int VIDEO_FALLBAKC_TIME = 5;
+        public static readonly int VIDEO_FALLBACK_TIME = 5;
         public static readonly string PRIVACY_URL = "https://docs.google.com/viewer?url=http://contest-host.example/storage/privacy/privacy-terms-2017-01.pdf";
         public static readonly string REGOLAMENTO_URL = "https://docs.google.com/viewer?url=http://contest-host.example/storage/regolamento/regolamento-2017-01.pdf";
         public static readonly string SOCIAL_FACEBOOK_ID = "FACEBOOK_PAGE_ID";

@@ -20,8 +20,8 @@ namespace App2Win_2.Droid
             Intent facebookIntent;
             try
             {
-                var file = Android.Net.Uri.Parse($"fb://page/{Constants.SOCIAL_FACEBOOK_ID}");
-                facebookIntent = new Intent(Intent.ActionView, file);
+                var uri = Android.Net.Uri.Parse($"fb://page/{Constants.SOCIAL_FACEBOOK_ID}");
+                facebookIntent = new Intent(Intent.ActionView, uri);
                 CrossCurrentActivity.Current.Activity.StartActivity(facebookIntent);
             }
             catch (System.Exception ex)

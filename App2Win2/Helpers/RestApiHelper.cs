@@ -107,8 +107,8 @@ namespace App2Win_2.Helpers
             var match = Regex.Match(QrcodeUrl, @"^http:\/\/coupons\.example.*?\?s=(\d+)$");
             if (match.Success)
             {
-                string iserogationscode = match.Groups[1].Value;
-                string url = Constants.API_COMPUTE_EXTRACTION + A2WSettings.GetPhone() + "/" + A2WSettings.GetRegistrationCode() + "/" + iserogationscode ;
+                string shopCode = match.Groups[1].Value;
+                string url = Constants.API_COMPUTE_EXTRACTION + A2WSettings.GetPhone() + "/" + A2WSettings.GetRegistrationCode() + "/" + shopCode ;
 
                 var res = await this.MakeRequest<RequestExtractionApiResult>(url);
                 return res;

@@ -13,7 +13,7 @@ namespace App2Win_2.Pages
         {
             InitializeComponent();
 
-            Device.StartTimer(new TimeSpan(0, 0, Constants.VIDEO_FALLBAKC_TIME), delegate
+            Device.StartTimer(new TimeSpan(0, 0, Constants.VIDEO_FALLBACK_TIME), delegate
             {
                 GoNextPage();
                 return false;

@@ -28,31 +28,31 @@ namespace App2Win_2.Pages
 
             // One recognizer per channel, shared by the box's first two children, so a tap on
             // either opens the same channel.
-            var ges = new TapGestureRecognizer();
+            var tapGestureRecognizerFb = new TapGestureRecognizer();
 
-            ges.Tapped += (s, e) => { OpenFacebook(); };
+            tapGestureRecognizerFb.Tapped += (s, e) => { OpenFacebook(); };
 
             // Expects each box to hold at least two children; fewer throws at construction.
-            boxFacebook.Children[0].GestureRecognizers.Add(ges);
-            boxFacebook.Children[1].GestureRecognizers.Add(ges);
+            boxFacebook.Children[0].GestureRecognizers.Add(tapGestureRecognizerFb);
+            boxFacebook.Children[1].GestureRecognizers.Add(tapGestureRecognizerFb);
 
 
 
-            var ges1 = new TapGestureRecognizer();
+            var tapGestureRecognizerYou = new TapGestureRecognizer();
 
-            ges1.Tapped += (s, e) => { OpenYoutube(); };
+            tapGestureRecognizerYou.Tapped += (s, e) => { OpenYoutube(); };
 
-            boxYoutube.Children[0].GestureRecognizers.Add(ges1);
-            boxYoutube.Children[1].GestureRecognizers.Add(ges1);
+            boxYoutube.Children[0].GestureRecognizers.Add(tapGestureRecognizerYou);
+            boxYoutube.Children[1].GestureRecognizers.Add(tapGestureRecognizerYou);
 
             
 
-            var ges2 = new TapGestureRecognizer();
+            var tapGestureRecognizerWeb = new TapGestureRecognizer();
 
-            ges2.Tapped += (s, e) => { OpenWebsite(); };
+            tapGestureRecognizerWeb.Tapped += (s, e) => { OpenWebsite(); };
 
-            boxWebsite.Children[0].GestureRecognizers.Add(ges2);
-            boxWebsite.Children[1].GestureRecognizers.Add(ges2);
+            boxWebsite.Children[0].GestureRecognizers.Add(tapGestureRecognizerWeb);
+            boxWebsite.Children[1].GestureRecognizers.Add(tapGestureRecognizerWeb);
 
 
 

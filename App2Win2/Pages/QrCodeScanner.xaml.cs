@@ -47,11 +47,11 @@ namespace App2Win_2.Pages
                zxing.IsTorchOn = !zxing.IsTorchOn;
            };
 
-            initRelateive();
+            initRelative();
         }
 
 
-        void initRelateive()
+        void initRelative()
         {
 
             var root = new PopupLayout
@@ -95,11 +95,11 @@ namespace App2Win_2.Pages
                 // A 10% margin on each side. For a parent width of 400, x is 40 and width is 320.
                 return parent.Width * .1;
             }),
-                  Constraint.RelativeToView(labelTop, (parent, introo) =>
+                  Constraint.RelativeToView(labelTop, (parent, label) =>
                   {
                       // Scanner top is 30 below the label's bottom. With the label at Y 20 and
                       // height 50, it starts at 100.
-                      return introo.Height + introo.Y + 30;
+                      return label.Height + label.Y + 30;
                   }),
                    Constraint.RelativeToParent((parent) =>
                    {

@@ -46,12 +46,12 @@ namespace App2Win_2.PagesShopper
 
             // Content becomes a PopupLayout here. The scan handler casts Content to PopupLayout to
             // show its popups, so Content must stay one.
-            initRelateive();
+            initRelative();
 
         }
 
 
-        private void initRelateive()
+        private void initRelative()
         {
             PopupLayout mainLayout = new PopupLayout
             {
@@ -95,9 +95,9 @@ namespace App2Win_2.PagesShopper
                         // below the label's bottom, which is 20 + 50 + 30 = 100 once laid out.
                         return parent.Width * 0.1;
                     }),
-                    Constraint.RelativeToView(scanLabel, (parent, introo) =>
+                    Constraint.RelativeToView(scanLabel, (parent, label) =>
                     {
-                        return introo.Height + introo.Y + 30;
+                        return label.Height + label.Y + 30;
                     }),
                     Constraint.RelativeToParent((parent) =>
                     {

@@ -37,13 +37,13 @@ namespace App2Win_2.Pages.Fextr
 
         private async void LoadLogo()
         {
-            Uri b;
-            // On failure b stays null and that null reaches ImageSource.FromUri.
-            Uri.TryCreate(Fextr.FextrLogo, UriKind.Absolute, out b);
+            Uri logoUri;
+            // On failure logoUri stays null and that null reaches ImageSource.FromUri.
+            Uri.TryCreate(Fextr.FextrLogo, UriKind.Absolute, out logoUri);
 
             Task<ImageSource> source = Task<ImageSource>.Factory.StartNew(() =>
             {
-                return ImageSource.FromUri(b);
+                return ImageSource.FromUri(logoUri);
             });
 
             FextrLogo.Source = await source;
