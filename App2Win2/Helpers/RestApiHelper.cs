@@ -90,15 +90,13 @@ namespace App2Win_2.Helpers
         internal async Task<RegisterDeviceApiResult> RegisterDevice(string phoneNumber, string validationCode, string registrationCode)
         {
             var url = Constants.API_REGISTER_DEVICE + phoneNumber + "/" + validationCode + "/" + registrationCode;
-            var res = await this.MakeRequest<RegisterDeviceApiResult>(url);
-            return res;
+            return await this.MakeRequest<RegisterDeviceApiResult>(url);
         }
 
         internal async Task<RegisterPersonApiResult> RegisterPerson(string FirstName, string LastName, string BirthDate, string Email)
         {
             var url = Constants.API_REGISTER_PERSON + A2WSettings.GetPhone() + "/" + A2WSettings.GetRegistrationCode() + "?firstname=" + EscapeQueryValue(FirstName) + "&lastname=" + EscapeQueryValue(LastName) + "&birthdate=" + EscapeQueryValue(BirthDate) + "&email=" + EscapeQueryValue(Email) ;
-            var res = await this.MakeRequest<RegisterPersonApiResult>(url);
-            return res;
+            return await this.MakeRequest<RegisterPersonApiResult>(url);
         }
 
 
@@ -110,8 +108,7 @@ namespace App2Win_2.Helpers
                 string shopCode = match.Groups[1].Value;
                 string url = Constants.API_COMPUTE_EXTRACTION + A2WSettings.GetPhone() + "/" + A2WSettings.GetRegistrationCode() + "/" + shopCode ;
 
-                var res = await this.MakeRequest<RequestExtractionApiResult>(url);
-                return res;
+                return await this.MakeRequest<RequestExtractionApiResult>(url);
             }
             else
             {

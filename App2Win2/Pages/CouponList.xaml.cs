@@ -94,7 +94,7 @@ namespace App2Win_2.Pages
                     else
                     {
                         bannerIcon  = ImageSource.FromFile("giftbox_closed.png");     //box chiusa
-                        bannerColor = "#97BE0D";
+                        bannerColor = Constants.COLOR_PRIMARY;
                     }
 
 

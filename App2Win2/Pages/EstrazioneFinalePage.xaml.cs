@@ -51,18 +51,14 @@ namespace App2Win_2.Pages
             {
                 FinalExtractions.Clear();
                 ApiResult.Participations.ForEach((Fextr) => {
-                    var Logo = ImageSource.FromFile("giftbox_closed.png");
-                    string HighlightColor = "#97BE0D";
-                    string Title = "Premio del " + Fextr.EventName;
-                    string Title2 = "Jackpot del " + Fextr.EventName;
                     FinalExtractions.Add(new FextrListItemModel()
                     {
                         Original = Fextr,
-                        Text = Fextr.FextrPrizeType.Equals("jackpot") ? Title2 : Title,
-                        TextColor = HighlightColor,
+                        Text = Fextr.FextrPrizeType.Equals("jackpot") ? "Jackpot del " + Fextr.EventName : "Premio del " + Fextr.EventName,
+                        TextColor = Constants.COLOR_PRIMARY,
                         Detail = "Presso " + Fextr.MallName,
                         DetailColor = "#AAAAAA",
-                        Image = Logo
+                        Image = ImageSource.FromFile("giftbox_closed.png")
                     });
                 });
                 if (ApiResult.Participations.Count() > 0)

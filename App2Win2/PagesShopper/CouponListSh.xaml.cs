@@ -59,7 +59,7 @@ namespace App2Win_2.PagesShopper
                     else
                     {
                         imgsrc = ImageSource.FromFile("giftbox_closed.png");
-                        textcolor = "#97BE0D";
+                        textcolor = Constants.COLOR_PRIMARY;
                     }
 
                     Coupons.Add(new CouponListItemModel
