@@ -69,7 +69,7 @@ namespace App2Win_2.Droid
             LocationHelper.StartLocationService();
 
 
-            //v√Ωchoz√≠ bod appky
+            //výchozí bod appky
             LoadApplication(new App());
 
         }
@@ -122,7 +122,7 @@ namespace App2Win_2.Droid
         /// </summary>
         public void HandleProviderDisabled(object sender, ProviderDisabledEventArgs e)
         {
-            //MessagingCenter - rozhrani Pcls pro tran√≠t spr√°va s√°m sobƒõ (obdoba EventHandleru, mezi tƒõmito tƒõdu, aby se nemuselo ≈ôe≈°it p≈ôed√°v√°n√≠ reference na useccess-point
+            //MessagingCenter - rozhrani Pcls pro tranít správa sám sobě (obdoba EventHandleru, mezi těmito tědu, aby se nemuselo řešit předávání reference na useccess-point
             MessagingCenter.Send<object, bool>(this, "LocationStatus", true);
             Log.Debug(TAG, "Location provider disabled event raised");
         }

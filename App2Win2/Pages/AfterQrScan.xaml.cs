@@ -31,7 +31,7 @@ namespace App2Win_2.Pages
             Device.StartTimer(TimeSpan.FromSeconds(1), () =>
             {
                 CheckQR();
-                return false; // runs again, or false to stop
+                return false; // true runs it again, false stops it
             });
         }
 

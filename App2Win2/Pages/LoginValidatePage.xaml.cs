@@ -119,7 +119,7 @@ namespace App2Win_2.Pages
             }
         }
 
-        // // Protected overrides
+        // Protected overrides
 
         protected override void OnSizeAllocated(double width, double height)
         {
@@ -134,7 +134,7 @@ namespace App2Win_2.Pages
             base.OnSizeAllocated(width, height);
         }
 
-        // // Private functions
+        // Private functions
 
         private bool DisableInteraction()
         {

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace App2Win2.Tests
 {
-    /// <summary>Jobs 1-12 of shared/GUIDE.md, one short test each.</summary>
+    /// <summary>What a customer does with the app, one short test each.</summary>
     [Collection("app")]
     public class CustomerJobsTests
     {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace App2Win2.Tests
 {
-    /// <summary>Jobs 13-18 of shared/GUIDE.md and job 19 (MainDevPage), one short test each.</summary>
+    /// <summary>What a shopper does with the app, and MainDevPage, one short test each.</summary>
     [Collection("app")]
     public class ShopperJobsTests
     {
